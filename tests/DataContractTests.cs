@@ -28,25 +28,62 @@ namespace RALRIRO.DatabaseManagement.Contracts.Tests
         public void DataContractsAndTheirCopiesSurviveTheWire()
         {
             DatabaseManagementInfo primary = new DatabaseManagementInfo(Guid.NewGuid(), DatabaseManagementServiceState.Primary,
-                new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc), "north", "primary-host", 8001, 8002, "proxy", 1434,
-                "db-host", "SQLEXPRESS", @"\\.\pipe\sql\query", "Archive", 1433, true, null, "Encrypt=True", "sa", "secret");
+                null, "north", "primary-host", 8001, 8002, "proxy", 1434,
+                "db-host", "SQLEXPRESS", @"\\.\pipe\sql\query", "Archive", 1433, false, null, "Encrypt=True", "sa", "secret");
             DatabaseManagementInfo info = new DatabaseManagementInfo(Guid.NewGuid(), DatabaseManagementServiceState.LocalActive,
-                null, "south", "local-host", 9001, 9002, "proxy2", 2434,
-                "db-host2", "INSTANCE2", @"\\.\pipe\other", "Archive2", 2433, false, primary, "Pooling=False", "user", "password");
+                new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc), "south", "local-host", 9001, 9002, "proxy2", 2434,
+                "db-host2", "INSTANCE2", @"\\.\pipe\other", "Archive2", 2433, true, primary, "Pooling=False", "user", "password");
 
+            // The same members set by name: a constructor that drops or swaps one writes other XML.
+            DatabaseManagementInfo byName = new DatabaseManagementInfo
+            {
+                DatabaseManagementUniversalIdentifier = info.DatabaseManagementUniversalIdentifier,
+                DatabaseManagementServerState = DatabaseManagementServiceState.LocalActive,
+                DateTimeBecamePrimary = new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc),
+                DatabaseManagementServiceSiteName = "south",
+                DatabaseManagementServiceServer = "local-host",
+                DatabaseManagementLinkServicePort = 9001,
+                DatabaseManagementStreamServicePort = 9002,
+                DatabaseProxyServer = "proxy2",
+                DatabaseProxyServerPort = 2434,
+                DatabaseServer = "db-host2",
+                DatabaseServerInstance = "INSTANCE2",
+                DatabaseNamedPipeConnection = @"\\.\pipe\other",
+                DatabaseName = "Archive2",
+                DatabaseServerPort = 2433,
+                UseSqlServerProxy = true,
+                PrimaryDatabaseManagementServiceInfo = primary,
+                DatabaseConnectionExtendedProperties = "Pooling=False",
+                DatabaseUsername = "user",
+                DatabasePassword = "password"
+            };
             string xml = Write(info);
+            Assert.Equal(Write(byName), xml);
             DatabaseManagementInfo readBack = Read<DatabaseManagementInfo>(xml);
             Assert.Equal(xml, Write(readBack));
             Assert.Equal(xml, Write(new DatabaseManagementInfo(info)));
             Assert.True(readBack.IsLocalActive);
             Assert.False(readBack.IsPrimary);
             Assert.True(readBack.PrimaryDatabaseManagementServiceInfo.IsPrimary);
-            Assert.Equal(primary.DateTimeBecamePrimary, readBack.PrimaryDatabaseManagementServiceInfo.DateTimeBecamePrimary);
-            Assert.Contains("db-host2", xml);
+            Assert.Equal(info.DateTimeBecamePrimary, readBack.DateTimeBecamePrimary);
 
-            DatabaseManagementBackupRestoreOptions options = new DatabaseManagementBackupRestoreOptions(Guid.NewGuid(), true, false, true,
+            DatabaseManagementBackupRestoreOptions options = new DatabaseManagementBackupRestoreOptions(Guid.NewGuid(), true, true, true,
                 @"C:\backups", 14, new DateTime(2026, 3, 4, 1, 30, 0), 15, @"C:\restore", @"C:\data", 3);
             xml = Write(options);
+            Assert.Equal(Write(new DatabaseManagementBackupRestoreOptions
+            {
+                DatabaseManagementUniversalIdentifier = options.DatabaseManagementUniversalIdentifier,
+                AutomaticFullBackupsEnabled = true,
+                AutomaticTransactionLogBackupsEnabled = true,
+                AutomaticRestoresEnabled = true,
+                RootBackupPath = @"C:\backups",
+                DaysToKeepBackups = 14,
+                FullBackupStartTime = new DateTime(2026, 3, 4, 1, 30, 0),
+                TransactionLogBackupInterval = 15,
+                DatabaseRestorePath = @"C:\restore",
+                DatabaseFilesPath = @"C:\data",
+                MaxNumberOfRestoreFailuresToForceFullBackup = 3
+            }), xml);
             Assert.Equal(xml, Write(Read<DatabaseManagementBackupRestoreOptions>(xml)));
             Assert.Equal(xml, Write(new DatabaseManagementBackupRestoreOptions(options)));
 
