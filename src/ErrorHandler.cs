@@ -30,8 +30,8 @@ namespace RALRIRO.DatabaseManagement.Contracts
         /// </summary>
         public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
         {
-            IErrorHandler errorHandler = new ErrorHandler();
-            ((ErrorHandler)errorHandler).WriteEvent += WriteEvent;
+            ErrorHandler errorHandler = new ErrorHandler();
+            errorHandler.WriteEvent += WriteEvent;
 
             foreach (ChannelDispatcherBase cdb in serviceHostBase.ChannelDispatchers)
             {
