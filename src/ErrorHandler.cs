@@ -72,12 +72,6 @@ namespace RALRIRO.DatabaseManagement.Contracts
             }
             catch
             {
-                try
-                {
-                }
-                catch
-                {
-                }
             }
 
             // Always true, which tells WCF the error is handled so it does not abort the session
